@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything the game loop updates each fixed step.
+/// </summary>
+public interface ILogical
+{
+    void LogicalUpdate();
+}

@@ -67,7 +67,7 @@ public static class StateDispatcher
     }
 
     /// <summary>
-    /// Spawns that many loot pickups at the position, cash and gems in turn, popping up and apart.
+    /// Spawns that many loot pickups at the position, cash and gems in turn, side by side, popping up.
     /// </summary>
     public static void DropLoot(Vector3 position, int amount, float depth)
     {
@@ -76,7 +76,7 @@ public static class StateDispatcher
             string key = i % 2 == 0 ? "cash" : "activeGems";
             GameObject go = new GameObject(key == "cash" ? "Cash" : "Gem");
             go.SetActive(false);
-            go.transform.position = new Vector3(position.x, position.y, depth);
+            go.transform.position = new Vector3(position.x + 10 * i, position.y, depth);
 
             ArcadeBody loot = go.AddComponent<ArcadeBody>();
             loot.isConsumable = true;
@@ -90,7 +90,7 @@ public static class StateDispatcher
                 loot.HardKill();
             };
             go.SetActive(true);
-            loot.velocity = new Vector3(UnityEngine.Random.Range(-60f, 60f), 150f);
+            loot.velocity = new Vector3(0, 150f);
         }
     }
 }

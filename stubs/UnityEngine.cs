@@ -211,6 +211,9 @@ namespace UnityEngine
 
         public static int frame { get; private set; }
 
+        /// <summary>What the scripts threw: as in Unity, each is logged and the game goes on.</summary>
+        public static readonly List<Exception> exceptions = new List<Exception>();
+
         /// <summary>
         /// One frame: input, pending Starts, one fixed step, Update, coroutines, tweens.
         /// </summary>
@@ -235,10 +238,10 @@ namespace UnityEngine
             {
                 if (!Runs(c.owner))
                     coroutines.Remove(c);
-                else if (frame >= c.resumeFrame && Time.time >= c.resumeTime && !c.Advance())
+                else if (frame >= c.resumeFrame && Time.time >= c.resumeTime && !Guard(c.Advance))
                     coroutines.Remove(c);
             }
-            DG.Tweening.DOTween.Tick(Time.deltaTime);
+            Guard(() => { DG.Tweening.DOTween.Tick(Time.deltaTime); return true; });
         }
 
         /// <summary>
@@ -266,6 +269,7 @@ namespace UnityEngine
                 g.dead = true;
             objects.Clear();
             coroutines.Clear();
+            exceptions.Clear();
             Resources.assets.Clear();
             Input.Clear();
             DG.Tweening.DOTween.Clear(false);
@@ -355,7 +359,23 @@ namespace UnityEngine
                     method = t.GetMethod(message, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                 messages[key] = method;
             }
-            method?.Invoke(b, null);
+            if (method != null)
+                Guard(() => { method.Invoke(b, null); return true; });
+        }
+
+        static bool Guard(Func<bool> action)
+        {
+            try
+            {
+                return action();
+            }
+            catch (Exception e)
+            {
+                var error = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                exceptions.Add(error);
+                Console.WriteLine("exception: " + error);
+                return false;
+            }
         }
     }
 

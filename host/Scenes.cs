@@ -254,13 +254,13 @@ public static class Scenes
         GameObject go = Root("PauseRoot");
         go.tag = "PauseRoot";
         Mobile_PauseUI pause = Add<Mobile_PauseUI>(go);
-        pause.uiCam = Add<Camera>(Child(go, "UICamera"));
         pause.borderlessPauseButton = Button(go, "Pause", () =>
         {
             if (StateDispatcher.gameLoop != null) StateDispatcher.gameLoop.PromptPause();
         });
         pause.screenBlocker = Child(go, "ScreenBlocker");
         pause.baseRoot = Child(go, "PauseMenu");
+        pause.uiCam = Add<Camera>(Child(pause.baseRoot, "UICamera"));
         pause.mainScreen = Child(pause.baseRoot, "MainScreen");
         pause.powerScreen = Child(pause.baseRoot, "PowersScreen", 400, 0);
         Button(pause.mainScreen, "Resume", pause.CloseWindow);

@@ -58,6 +58,10 @@ public static class Program
                     Console.WriteLine("no button " + argument + " on screen");
                 Engine.Step();
                 break;
+            case "load":
+                SceneManager.LoadScene(argument);
+                Engine.Step();
+                break;
             case "hover":
             case "unhover":
                 var item = Engine.Objects.Select(g => g.GetComponent<tk2dUIHoverItem>()).FirstOrDefault(h => h != null && h.gameObject.name == argument);

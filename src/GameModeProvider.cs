@@ -144,8 +144,6 @@ public class GameModeProvider
         currentStage = 0;
         string sceneToLoad = "Mobile_GameOverScene";
         sceneLoader.LoadScene(sceneToLoad);
-        // Loads the scene twice, once through the loader and once directly.
-        SceneManager.LoadScene(sceneToLoad);
     }
     public void ToUpgradeShop()
     {

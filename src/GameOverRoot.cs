@@ -107,14 +107,13 @@ public class GameOverRoot : MonoBehaviour
     /// </summary>
     public void TryAgain()
     {
-        // This handler is added on every call and never removed here, so each retry adds another
-        // subscriber.
         StateDispatcher.adManager.onAdComplete += ContinueToGame;
         StateDispatcher.adManager.ShowAd();
     }
 
     public void ContinueToGame()
     {
+        StateDispatcher.adManager.onAdComplete -= ContinueToGame;
         tk2dAnimator.Play("Punch");
         tk2dAnimator.Sprite.color = Color.white;
         StateDispatcher.RestartGame();

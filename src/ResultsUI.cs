@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// End-of-run results: shows rounded bonuses, then after 2.3s waits for Jump or Fire to bank the
-/// skill points and restart.
+/// End-of-run results: shows rounded bonuses, then after 2.3s waits for Jump or Fire to restart.
 /// </summary>
 public class ResultsUI : MonoBehaviour
 {
@@ -45,12 +44,6 @@ public class ResultsUI : MonoBehaviour
 
             if(playerActions.Jump.WasPressed || playerActions.Fire.WasPressed)
             {
-                // The raw total is banked without rounding, so it can differ from the ceiled
-                // figure on screen.
-                StateDispatcher.playerUpgradeProvider.attributeProvider.
-                    IncreaseRValue("skillpoints",
-                                  StateDispatcher.resultsProvider.scoreCategories["SKILL_TOTAL"]);
-
                 StateDispatcher.RestartGame();
 
             }

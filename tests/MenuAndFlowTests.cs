@@ -133,8 +133,11 @@ public class MenuAndFlowTests : GameTest
         Assert.Equal("AviaryAreaOne", modes.nextScene);
         modes.ReturnToPlay();
         Assert.Equal("Mobile_AreaAnnouncer", Scene);
+        int loads = 0;
+        SceneManager.sceneLoaded += (scene, mode) => loads++;
         modes.ToGameOver();
         Assert.Equal("Mobile_GameOverScene", Scene);
+        Assert.Equal(1, loads);
         Assert.Equal(0, modes.currentStage);
         modes.ReturnToTitleScreen();
         Assert.Equal("Mobile_TitleScreen", Scene);
@@ -182,6 +185,9 @@ public class MenuAndFlowTests : GameTest
         Engine.Step();
         Tap("TryAgain");
         Assert.Equal("FullAreaGenerator", Scene);
+        SceneManager.LoadScene("MidHall");
+        StateDispatcher.adManager.ShowAd();
+        Assert.Equal("MidHall", Scene);
         SceneManager.LoadScene("Mobile_GameOverScene");
         Engine.Step();
         Tap("ToTitleScreen");
@@ -205,6 +211,6 @@ public class MenuAndFlowTests : GameTest
         Wait(2.3f);
         Press(KeyCode.X);
         Assert.Equal("FullAreaGenerator", Scene);
-        Assert.Equal(Mathf.Ceil(total) + total, Attributes.GetRuntimeValue("skillpoints"), 2);
+        Assert.Equal(Mathf.Ceil(total), Attributes.GetRuntimeValue("skillpoints"));
     }
 }

@@ -11,11 +11,7 @@ public static class Program
     {
         string start = args.Length > 0 ? args[0] : "TitleScreen";
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name);
-        Scenes.Install(start.StartsWith("Mobile_"));
-        if (!start.EndsWith("TitleScreen"))
-            StateDispatcher.Preload();
-        SceneManager.LoadScene(start);
-        Engine.Step();
+        Begin(start, start.StartsWith("Mobile_"));
         Print();
 
         string line;
@@ -43,9 +39,7 @@ public static class Program
             case "quit":
                 return false;
             case "wait":
-                float seconds = float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture);
-                for (int i = 0; i < Mathf.CeilToInt(seconds / Time.deltaTime); i++)
-                    Engine.Step();
+                Wait(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "hold":
             case "release":
@@ -70,15 +64,39 @@ public static class Program
                 break;
             default:
                 if (Key(words[0], out KeyCode key))
-                {
-                    Input.SetKey(key, true);
-                    Engine.Step();
-                    Input.SetKey(key, false);
-                    Engine.Step();
-                }
+                    Press(key);
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// Starts at a scene: the services first, unless it is a title screen, then the scene and one
+    /// frame. With touch, the scenes get the touch screens.
+    /// </summary>
+    public static void Begin(string scene, bool touch)
+    {
+        Scenes.Install(touch);
+        if (!scene.EndsWith("TitleScreen"))
+            StateDispatcher.Preload();
+        SceneManager.LoadScene(scene);
+        Engine.Step();
+    }
+
+    /// <summary>Runs frames for that long.</summary>
+    public static void Wait(float seconds)
+    {
+        for (int i = 0; i < Mathf.CeilToInt(seconds / Time.deltaTime); i++)
+            Engine.Step();
+    }
+
+    /// <summary>Presses the key for one frame, then releases it for one.</summary>
+    public static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+        Engine.Step();
     }
 
     static bool Key(string name, out KeyCode key)

@@ -33,28 +33,11 @@ public abstract class GameTest : IDisposable
     protected static string Scene => SceneManager.GetActiveScene().name;
 
     /// <summary>Starts at a scene as the start does: services first, unless it is a title screen.</summary>
-    protected static void Start(string scene, bool touch = false)
-    {
-        Scenes.Install(touch);
-        if (!scene.EndsWith("TitleScreen"))
-            StateDispatcher.Preload();
-        SceneManager.LoadScene(scene);
-        Engine.Step();
-    }
+    protected static void Start(string scene, bool touch = false) => Program.Begin(scene, touch);
 
-    protected static void Wait(float seconds)
-    {
-        for (int i = 0; i < Mathf.CeilToInt(seconds / Time.deltaTime); i++)
-            Engine.Step();
-    }
+    protected static void Wait(float seconds) => Program.Wait(seconds);
 
-    protected static void Press(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
-        Engine.Step();
-    }
+    protected static void Press(KeyCode key) => Program.Press(key);
 
     protected static void Hold(KeyCode key, float seconds)
     {

@@ -168,6 +168,8 @@ public static class Scenes
         ArcadeBody body = Add<ArcadeBody>(go);
         body.life = 2;
         body.gravity = 800;
+        body.useFriction = true;
+        body.frictionAmount = 300;
         body.collisionBox = body.hitBox = Box(go, 16, 16);
         body.spriteGroup = Child(go, "SpriteGroup");
         body.tk2dSpriteAnimator = Add<tk2dSpriteAnimator>(Child(body.spriteGroup, "Sprite"));

@@ -78,7 +78,10 @@ public class GameLoop : MonoBehaviour
             if (body.isDead)
                 continue;
             body.LogicalUpdate();
-            body.MoveStep(body.useNormalTimeStep ? StateDispatcher.timeStep : StateDispatcher.scaledtimeStep);
+            float step = body.useNormalTimeStep ? StateDispatcher.timeStep : StateDispatcher.scaledtimeStep;
+            if (body.useFriction && body.isGrounded)
+                body.velocity.x = Mathf.MoveTowards(body.velocity.x, 0, body.frictionAmount * step);
+            body.MoveStep(step);
             body.ResetTouchContacts();
             if (!body.noCollideTilemap)
                 Collide(body.collisionBox, ref body.velocity, ref body.touchContacts);

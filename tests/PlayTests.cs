@@ -144,6 +144,9 @@ public class PlayTests : GameTest
         Wait(1.2f);
         Assert.True(recovered);
         Assert.False(Enemy.isStunned());
+        float x = Enemy.transform.position.x;
+        Wait(1f);
+        Assert.Equal(x, Enemy.transform.position.x);
     }
 
     [Fact]

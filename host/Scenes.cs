@@ -170,6 +170,7 @@ public static class Scenes
         body.gravity = 800;
         body.useFriction = true;
         body.frictionAmount = 300;
+        body.stunTime = 1.3f;
         body.collisionBox = body.hitBox = Box(go, 16, 16);
         body.spriteGroup = Child(go, "SpriteGroup");
         body.tk2dSpriteAnimator = Add<tk2dSpriteAnimator>(Child(body.spriteGroup, "Sprite"));

@@ -91,8 +91,6 @@ public class ArcadeBody : MonoBehaviour, ILogical {
         velocity = Vector3.zero;
         facing = -1;
         stunned = false;
-        // Overrides the serialized stunTime, so the inspector value is never used.
-        stunTime = 1.3f;
 
 
         // isConsumable must be set before Awake; CleanUp removes from the same list chosen here.

@@ -149,7 +149,6 @@ public class GameModeProvider
     {
         string sceneToLoad = "UpgradeShop";
         sceneLoader.LoadScene(sceneToLoad);
-        SceneManager.LoadScene(sceneToLoad);
     }
     /// <summary>
     /// Advances one stage; calling it at stage 11 would index past the end of stagesLayout and

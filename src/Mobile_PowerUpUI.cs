@@ -178,11 +178,11 @@ public class Mobile_PowerUpUI : MonoBehaviour
 	}
 
     /// <summary>
-    /// The purchase is applied with no cost check here; Gems drop by 2 whatever the balance, so
-    /// they can go negative.
+    /// A purchase costs 2 gems; with fewer, the tap does nothing.
     /// </summary>
     public void BuyItem()
     {
+        if (StateDispatcher.playerUpgradeProvider.attributeProvider.Gems < 2) return;
         Debug.Log("buy item");
 		CurrentVRI.purchaseCallback(CurrentVRI);
         CurrentVRI.BuyThis();

@@ -99,8 +99,10 @@ public class Mobile_VendingMachineUI : MonoBehaviour
             }
         }
 
-		// Each OpenShop adds these again, so a button tapped after reopening runs its handler once
-		// per open.
+		// Each OpenShop removes the handlers before adding them again, so a tap runs each once.
+		buyButtons[0].buttonAdapter.onUp.RemoveListener(FirstItemSelected);
+		buyButtons[1].buttonAdapter.onUp.RemoveListener(SecondItemSelected);
+		buyButtons[2].buttonAdapter.onUp.RemoveListener(ThirdItemSelected);
 		buyButtons[0].buttonAdapter.onUp.AddListener(FirstItemSelected);
 		buyButtons[1].buttonAdapter.onUp.AddListener(SecondItemSelected);
 		buyButtons[2].buttonAdapter.onUp.AddListener(ThirdItemSelected);

@@ -90,7 +90,7 @@ public class PlayerAttackState : PlayerState, IPlayerState
             }
             else
             {
-                ApplyGravity(0.5f);
+                ApplyGravity(1f);
             }
             // Releasing Fire ends the punch only once the animation finished or the spirit frame
             // fired.

@@ -34,12 +34,11 @@ public class PlayerBounceOffState : PlayerState, IPlayerState
     //UPDATE FUNCTION
     public void RunState()
     {
-        // Landing calls ToGroundState but execution continues, so horizontal movement and gravity
-        // still run this frame.
         GetGroundAndApplyGravity(1f);
         if (isGrounded)
         {
             playerController.ToGroundState();
+            return;
         }
         if (!GrabWallAction())
         {

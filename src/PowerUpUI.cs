@@ -255,6 +255,7 @@ public class PowerUpUI : MonoBehaviour
 
     public void BuyItem()
     {
+        if (StateDispatcher.playerUpgradeProvider.attributeProvider.Gems < 2) return;
 		Debug.Log("buy item");
         CurrentVRI.purchaseCallback(CurrentVRI);
         CurrentVRI.BuyThis();

@@ -213,8 +213,7 @@ public class UsableItemProvider
          items.Add( item.Key );
       }
 
-      // Range on floats can return exactly 1, which gives index Count and throws.
-      return items[ Mathf.FloorToInt( Random.Range( 0f, 1f ) * items.Count ) ];
+      return items[ Random.Range( 0, items.Count ) ];
    }
 
 

@@ -52,10 +52,6 @@ public class VendingProvider
 
    public VendingRequest GetVendingRequest()
    {
-      // Reseeds the global Unity random from the wall-clock second, which also changes every later
-      // Random call; two requests in the same second get the same stock.
-      UnityEngine.Random.InitState( System.DateTime.Now.Second );
-
       int r = UnityEngine.Random.Range( 0 , r_types.Length );
 
       // VendingRequest must be a struct, since the fields are set without new.

@@ -61,15 +61,19 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void PowerUpShopOnKeysWaitsWrapsAndBuysForTwoGems()
+    public void PowerUpShopOnKeysWaitsWrapsAndBuysOnlyForTwoGems()
     {
         Start("PowerUpScene");
-        Attributes.Gems = 2;
+        Attributes.Gems = 1;
         Assert.Equal(new[] { "glidepunch", "spiritpunch", "plumbercape", "greed" },
             Enumerable.Range(1, 4).Select(i => Text("Power" + i).text));
         Press(KeyCode.DownArrow);
         Assert.Equal(Powers.powerups["glidepunch"].description, Text("Description").text);
         Wait(0.8f);
+        Press(KeyCode.X);
+        Assert.False(Powers.HasPowerUp("glidepunch"));
+        Assert.Equal("PowerUpScene", Scene);
+        Attributes.Gems = 2;
         Press(KeyCode.UpArrow);
         Assert.Equal(Powers.powerups["greed"].description, Text("Description").text);
         Press(KeyCode.DownArrow);
@@ -166,7 +170,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void VendingStockOffersTheHpUpgradeEveryFourthStageAndMedicalOnlyAtLowHpOnOddStages()
+    public void VendingStockOffersTheHpUpgradeEveryFourthStageAndMedicalOnlyAtLowHpOnOddStagesWithoutReseedingRandom()
     {
         StateDispatcher.Preload();
         var provider = new VendingProvider();
@@ -182,6 +186,9 @@ public class ShopTests : GameTest
         Attributes.SetIn("hp", 4);
         StateDispatcher.gameModeProvider.currentStage = 1;
         Assert.DoesNotContain(provider.GetVendingRequest().items, i => i.name == VendingProvider.HP_RECOVER);
+        int draw = Random.Range(0, int.MaxValue);
+        provider.GetVendingRequest();
+        Assert.NotEqual(draw, Random.Range(0, int.MaxValue));
 
         Attributes.Cash = 5000;
         provider.MedicalProcessor(new VendRequestItem { cost = 4500 });

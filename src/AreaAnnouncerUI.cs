@@ -12,12 +12,12 @@ public class AreaAnnouncerUI : MonoBehaviour
 
     void Start()
     {
-        var ass = SplitCamelCase(StateDispatcher.gameModeProvider.nextScene);
+        var words = SplitCamelCase(StateDispatcher.gameModeProvider.nextScene);
 
         areaName.text = string.Empty;
-        for(int i = 0; i < ass.Length; i++)
+        for(int i = 0; i < words.Length; i++)
         {
-            areaName.text += ass[i] + " ";
+            areaName.text += words[i] + " ";
         }
 
         timer = Time.time;

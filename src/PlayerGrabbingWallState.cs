@@ -24,14 +24,14 @@ public class PlayerGrabbingWallState : PlayerState, IPlayerState
         GrabbedWall();
         grabbingWall = true;
         tkSpriteAnimator.Play("StartGrabWall");
-        tkSpriteAnimator.AnimationCompleted += OnAttackAnimDone;
+        tkSpriteAnimator.AnimationCompleted += OnAnimDone;
         delayTimer = 0f;
         playerController.velocity.x = 0;
     }
     public void ExitState()
     {
         grabbingWall = false;
-        tkSpriteAnimator.AnimationCompleted -= OnAttackAnimDone;
+        tkSpriteAnimator.AnimationCompleted -= OnAnimDone;
     }
     public void RunState()
     {
@@ -135,7 +135,7 @@ public class PlayerGrabbingWallState : PlayerState, IPlayerState
         playerController.velocity.y = 0;
     }
 
-     public void OnAttackAnimDone(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
+     public void OnAnimDone(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
     {
         if(clip.name == "StartGrabWall")
         {

@@ -22,12 +22,12 @@ public class PlayerJumpState : PlayerState, IPlayerState
     {
         playerController.currentState = "JumpState";
         playerController.playerTweener.TweenSquishHorizontal();
-        tkSpriteAnimator.AnimationCompleted += OnAttackAnimDone;
+        tkSpriteAnimator.AnimationCompleted += OnAnimDone;
         Jump();
     }
     public void ExitState()
     {
-        tkSpriteAnimator.AnimationCompleted -= OnAttackAnimDone;
+        tkSpriteAnimator.AnimationCompleted -= OnAnimDone;
     }
     public void RunState()
     {
@@ -61,7 +61,7 @@ public class PlayerJumpState : PlayerState, IPlayerState
         playerController.tkSpriteAnimator.Play(jumpStartAnimationName);
     }
 
-    public void OnAttackAnimDone(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
+    public void OnAnimDone(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
     {
         if(clip.name == "StartJump" || clip.name =="PunchJump" || clip.name == "WallJump" || clip.name == "StompJump")
         {

@@ -21,11 +21,11 @@ public class PlayerOnGroundState : PlayerState, IPlayerState
         playerController.currentState = "OnGroundState";
         playerController.playerTweener.TweenSplatFloor();
         tkSpriteAnimator.Play("Land");
-        tkSpriteAnimator.AnimationCompleted += OnAttackAnimDone;
+        tkSpriteAnimator.AnimationCompleted += OnAnimDone;
     }
     public void ExitState()
     {
-        tkSpriteAnimator.AnimationCompleted -= OnAttackAnimDone;
+        tkSpriteAnimator.AnimationCompleted -= OnAnimDone;
     }
     //UPDATE FUNCTION
     public void RunState()
@@ -65,7 +65,7 @@ public class PlayerOnGroundState : PlayerState, IPlayerState
         playerController.AttemptJump();
     }
 
-    public void OnAttackAnimDone(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
+    public void OnAnimDone(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
     {
         if(clip.name == "Land")
         {

@@ -16,11 +16,11 @@ public class PlayerUseItemState : PlayerState, IPlayerState
     public void EnterState()
     {
         tkSpriteAnimator.Play(useItemAnim);
-        tkSpriteAnimator.AnimationCompleted += OnAttackAnimDone;
+        tkSpriteAnimator.AnimationCompleted += OnAnimDone;
     }
     public void ExitState()
     {
-        tkSpriteAnimator.AnimationCompleted -= OnAttackAnimDone;
+        tkSpriteAnimator.AnimationCompleted -= OnAnimDone;
     }
     //UPDATE FUNCTION
     public void RunState()
@@ -31,7 +31,7 @@ public class PlayerUseItemState : PlayerState, IPlayerState
     /// <summary>
     /// Every clip finishing returns to the ground state, whatever the item animation was.
     /// </summary>
-    public void OnAttackAnimDone(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
+    public void OnAnimDone(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
     {
         if(clip.name == "AirDash")
         {

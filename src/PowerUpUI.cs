@@ -42,7 +42,7 @@ public class PowerUpUI : MonoBehaviour
     List<PowerUpRequestItem> pwri;
     int current;
 
-    InControlManager m;
+    InControlManager inControlManager;
 
     float timer;
 
@@ -58,8 +58,8 @@ public class PowerUpUI : MonoBehaviour
 
         // This relies on an InControlManager already in the scene; if there is none, the next line
         // throws.
-        m = FindObjectOfType<InControlManager>();
-        m.useFixedUpdate = false;
+        inControlManager = FindObjectOfType<InControlManager>();
+        inControlManager.useFixedUpdate = false;
 
         timer = 0 ;
 	}
@@ -262,7 +262,7 @@ public class PowerUpUI : MonoBehaviour
         DisplayVRI(CurrentVRI);
         StateDispatcher.playerUpgradeProvider.attributeProvider.Gems -= 2;
         // Fixed-update input is turned back on before leaving, reversing the change made in Start.
-        m.useFixedUpdate = true;
+        inControlManager.useFixedUpdate = true;
         StateDispatcher.gameModeProvider.ClearArea();
     }
 }

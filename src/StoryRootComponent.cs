@@ -67,15 +67,15 @@ public class StoryRootComponent : MonoBehaviour
     void StartGame()
     {
         // The run seed is picked at random from this fixed list.
-        List<int> rankings = new List<int>
+        List<int> seeds = new List<int>
         {
             465, 456498, 1545, 2, 8984, 4895, 1651, 333, 8748
         };
 
         StateDispatcher.randomSeed =
-            rankings
+            seeds
                 [
-                UnityEngine.Random.Range(0, rankings.Count)
+                UnityEngine.Random.Range(0, seeds.Count)
                 ];
 
         StateDispatcher.gameModeProvider.ReturnToPlay();

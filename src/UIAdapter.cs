@@ -114,26 +114,20 @@ public class UIAdapter : MonoBehaviour
     void UpdateUI (string key)
     {
         if (key == "hp") {
-            float value;
-            float maxValue = 1;
-
-            // Names are swapped: maxValue holds current hp and value holds the max hp.
-            maxValue = StateDispatcher.playerUpgradeProvider.attributeProvider.hp;
-            value = StateDispatcher.playerUpgradeProvider.attributeProvider.GetMaxValue ("hp");
-
-            float ratio = maxValue / value;
+            float hp = StateDispatcher.playerUpgradeProvider.attributeProvider.hp;
+            float maxHp = StateDispatcher.playerUpgradeProvider.attributeProvider.GetMaxValue ("hp");
 
             for (int i = 0; i < lifeChunksInOrder.Count; i++)
             {
-                int ui_i = i + 1;
+                int chunkNumber = i + 1;
                 lifeChunksInOrder [i].gameObject.SetActive (false);
 
                 // Chunks up to max hp are shown, filled up to current hp. Example: max 5, current
                 // 3 gives chunks 1–3 filled, 4–5 empty, the rest hidden.
-                if (ui_i <= value)
+                if (chunkNumber <= maxHp)
                 {
                     lifeChunksInOrder [i].gameObject.SetActive (true);
-                    if (ui_i <= maxValue)
+                    if (chunkNumber <= hp)
                     {
                         lifeChunksInOrder [i].GainThisLife ();
                     }

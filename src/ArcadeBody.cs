@@ -200,7 +200,6 @@ public class ArcadeBody : MonoBehaviour, ILogical {
 
         StateDispatcher.audioManager.PlayOneShot ("EnemyHurt");
 
-        EffectsManager ef = GameObject.FindObjectOfType<EffectsManager> ();
         // When the player's max_damage attribute equals 1, any hit kills at once, ignoring life
         // and unkillable.
         if (StateDispatcher.playerUpgradeProvider.attributeProvider.GetMaxValue ("max_damage") == 1) {

@@ -70,8 +70,7 @@ public class GameModeProvider
                 // advances the index.
                 StateDispatcher.resultsProvider.AddStageBonus(stagesLayout[currentStage]);
                 RunningRealisticMode();
-                string midHall = "MidHall";
-                sceneToLoad = midHall;
+                sceneToLoad = "MidHall";
             }
             
         }
@@ -132,9 +131,8 @@ public class GameModeProvider
 
     public void RestartNormalMode()
     {
-        string sceneToLoad = "FullAreaGenerator";
         currentStage = 0;
-        sceneLoader.LoadScene(sceneToLoad);
+        sceneLoader.LoadScene("FullAreaGenerator");
     }
 
     //Hub Scenes
@@ -142,13 +140,11 @@ public class GameModeProvider
     public void ToGameOver()
     {
         currentStage = 0;
-        string sceneToLoad = "Mobile_GameOverScene";
-        sceneLoader.LoadScene(sceneToLoad);
+        sceneLoader.LoadScene("Mobile_GameOverScene");
     }
     public void ToUpgradeShop()
     {
-        string sceneToLoad = "UpgradeShop";
-        sceneLoader.LoadScene(sceneToLoad);
+        sceneLoader.LoadScene("UpgradeShop");
     }
     /// <summary>
     /// Advances one stage; calling it at stage 11 would index past the end of stagesLayout and
@@ -172,14 +168,11 @@ public class GameModeProvider
     public void ReturnToPlay()
     {
        StateDispatcher.audioManager.PauseMusic();
-        string sceneToLoad = "Mobile_AreaAnnouncer";
-       sceneLoader.LoadScene(sceneToLoad);
+       sceneLoader.LoadScene("Mobile_AreaAnnouncer");
     }
     public void ReturnToTitleScreen()
     {
-
-        string sceneToLoad = "Mobile_TitleScreen";
-        sceneLoader.LoadScene(sceneToLoad);
+        sceneLoader.LoadScene("Mobile_TitleScreen");
     }
 
 

@@ -63,14 +63,13 @@ public class UpgradeShopProvider
          REACHEDBIRDROUPGRADES
       };
 
-      var l = new Dictionary<string,Dictionary<string,int[]>>();
+      upgradeShopOrder = new Dictionary<string,Dictionary<string,int[]>>();
 
-      l.Add( TUTORIAL_UPGRADES, TutorialUpgradeDefine );
-      l.Add( PREJACOUPGRADES, PreJacoUpgrades );
-      l.Add( POSTJACOUPGRADES, PostJacoUpgrades );
-      l.Add( REACHEDBIRDROUPGRADES, ReachedBirdroUpgrades );
+      upgradeShopOrder.Add( TUTORIAL_UPGRADES, TutorialUpgradeDefine );
+      upgradeShopOrder.Add( PREJACOUPGRADES, PreJacoUpgrades );
+      upgradeShopOrder.Add( POSTJACOUPGRADES, PostJacoUpgrades );
+      upgradeShopOrder.Add( REACHEDBIRDROUPGRADES, ReachedBirdroUpgrades );
 
-      upgradeShopOrder = l;
       currentGameProgression = 0;
    }
 

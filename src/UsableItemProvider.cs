@@ -32,8 +32,6 @@ public class UsableItemProvider
    public const string FAST_MOVE = "fastmove";
    public const string PUNCH_GLIDE = "punchslide";
 
-   static Dictionary<string,int> dj;
-
    public List<string> actionItems;
    public List<string> passiveItems;
    public List<string> boostItems;
@@ -79,7 +77,7 @@ public class UsableItemProvider
       Reset();
       // The effect behaviour lives on its own object that survives scene loads, so the timers keep
       // running across stages.
-      itemEffectBehavior = new GameObject( "ItemEffectBehavior" ).AddComponent<ItemEffectBehavior>() as ItemEffectBehavior;
+      itemEffectBehavior = new GameObject( "ItemEffectBehavior" ).AddComponent<ItemEffectBehavior>();
       GameObject.DontDestroyOnLoad( itemEffectBehavior.gameObject );
       
       this.allotedItemDrops = new List<string>();
@@ -395,9 +393,7 @@ public class UsableItemProvider
             // At max hp the potion is kept and nothing plays.
             if(! StateDispatcher.playerUpgradeProvider.attributeProvider.AtMax( "hp" ) )
             {
-               int hpReturnValue = 1;
-
-               StateDispatcher.playerUpgradeProvider.attributeProvider.IncreaseRValue( "hp", hpReturnValue );
+               StateDispatcher.playerUpgradeProvider.attributeProvider.IncreaseRValue( "hp", 1 );
                ItemUsed();
 
                playerController.ToUseItemState( "UseItem" );
@@ -423,9 +419,9 @@ public class UsableItemProvider
             break;
          case SWORD_SWIPE:
 
-            SwordSwing sf = Resources.Load<SwordSwing>( "Projectiles/Player/SwordSwipe" ) as SwordSwing;
+            SwordSwing sf = Resources.Load<SwordSwing>( "Projectiles/Player/SwordSwipe" );
             
-            SwordSwing sw = GameObject.Instantiate( sf, playerController.spiritPunchLaunchSpot.position, Quaternion.identity ) as SwordSwing;
+            GameObject.Instantiate( sf, playerController.spiritPunchLaunchSpot.position, Quaternion.identity );
              
             playerController.ToUseItemState( "UseItem" );
 

@@ -84,7 +84,7 @@ public class PlayerAttackState : PlayerState, IPlayerState
         else
         {
             if(StateDispatcher.playerUpgradeProvider.powerUpsProvider.HasPowerUp("glidepunch") ||
-            StateDispatcher.usableItemProvider.HasItem("punchslide"))
+            StateDispatcher.usableItemProvider.HasItem(UsableItemProvider.PUNCH_GLIDE))
             {
                 ApplyGravity(0.5f);
             }

@@ -70,7 +70,7 @@ public class PlayerFallState : PlayerState, IPlayerState
                 // With the cape, holding Jump with no charges caps the fall at -35 (a glide); with
                 // charges, Jump performs a normal jump.
                 if (StateDispatcher.playerUpgradeProvider.powerUpsProvider.HasPowerUp("plumbercape")
-                || StateDispatcher.usableItemProvider.HasItem("cape"))
+                || StateDispatcher.usableItemProvider.HasItem(UsableItemProvider.CAPE))
                 {
                     if (playerController.jumpCharges <= 0 && playerActions.Jump.IsPressed)
                     {

@@ -17,10 +17,10 @@ public class ResultsUI : MonoBehaviour
         StateDispatcher.resultsProvider.GetSkillTotal();
 
         // Mathf.Ceil rounds up for display, for example 12.1 shows as 13.
-        var stateBonusCalulcated = Mathf.Ceil(StateDispatcher.resultsProvider.scoreCategories["statebonus"]);
-        var regularbonusCalculated = Mathf.Ceil(StateDispatcher.resultsProvider.scoreCategories["regularbonus"]);
-        var cashBonusCalculated = Mathf.Ceil(StateDispatcher.resultsProvider.scoreCategories["CASH_BONUS"]);
-        var skillTotalCalculated = Mathf.Ceil(StateDispatcher.resultsProvider.scoreCategories["SKILL_TOTAL"]);
+        var stateBonusCalulcated = Mathf.Ceil(StateDispatcher.resultsProvider.scoreCategories[ResultsProvider.STAGE_BONUS]);
+        var regularbonusCalculated = Mathf.Ceil(StateDispatcher.resultsProvider.scoreCategories[ResultsProvider.REGULAR_BONUS]);
+        var cashBonusCalculated = Mathf.Ceil(StateDispatcher.resultsProvider.scoreCategories[ResultsProvider.CASH_BONUS]);
+        var skillTotalCalculated = Mathf.Ceil(StateDispatcher.resultsProvider.scoreCategories[ResultsProvider.SKILL_TOTAL]);
 
         resultsNumbers.text = string.Format
         (
